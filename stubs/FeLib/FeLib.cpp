@@ -10,9 +10,10 @@ extern "C" int RunSLIM(double* V, int vCount, int* F, int fCount, int energyType
     std::set<std::pair<int, int>> halfEdges, edges;
     for (int i = 0; i < fCount * 3; i++)
     {
+        int j = i % 3 == 2 ? i - 2 : i + 1;
         if (F[i] < 0 || F[i] >= vCount) return 0;
-        halfEdges.insert({ F[i], F[i % 3 == 2 ? i - 2 : i + 1] });
-        edges.insert(std::minmax(F[i], F[i % 3 == 2 ? i - 2 : i + 1]));
+        halfEdges.insert({ F[i], F[j] });
+        edges.insert(std::minmax(F[i], F[j]));
     }
 
     // A boundary edge is used by one triangle only, so its reverse is missing.
