@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Reflection;
+using System.Runtime.InteropServices;
 using Grasshopper.Kernel;
 using Rhino.Geometry;
-
-using System.Reflection;
 
 /// <summary>
 /// The same pipeline as SlimComponent, except that it calls the native RunSCAF solver.
@@ -15,7 +15,7 @@ public class ScafComponent : GH_Component
     /// The array layout matches RunSLIM: V has 3 doubles per vertex, F has 3 indices per triangle,
     /// and uv_out has 2 doubles per vertex, allocated by the caller.
     /// </summary>
-    [System.Runtime.InteropServices.DllImport("FeLib.dll", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+    [DllImport("FeLib.dll", CallingConvention = CallingConvention.Cdecl)]
     public static extern bool RunSCAF(double[] V, int vCount, int[] F, int fCount, int energyType, int iterNum, double[] uv_out);
 
     public ScafComponent()

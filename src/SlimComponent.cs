@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Reflection;
+using System.Runtime.InteropServices;
 using Grasshopper.Kernel;
 using Rhino.Geometry;
-
-using System.Reflection;
 
 /// <summary>
 /// Grasshopper component that flattens a mesh with the native RunSLIM solver and outputs one planar
@@ -16,7 +16,7 @@ public class SlimComponent : GH_Component
     /// The native side receives flat arrays: V holds 3 doubles per vertex, F holds 3 indices per
     /// triangle, and uv_out must already hold 2 doubles per vertex for it to fill.
     /// </summary>
-    [System.Runtime.InteropServices.DllImport("FeLib.dll", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+    [DllImport("FeLib.dll", CallingConvention = CallingConvention.Cdecl)]
     public static extern bool RunSLIM(double[] V, int vCount, int[] F, int fCount, int energyType, int iterNum, double[] uv_out);
 
     public SlimComponent()
