@@ -27,8 +27,7 @@ public class ScafComponent : GH_Component
     {
         get
         {
-            var asm = Assembly.GetExecutingAssembly();
-            var stream = asm.GetManifestResourceStream("SlimGH.Resources.scaf.png");
+            var stream = Assembly.GetExecutingAssembly().GetManifestResourceStream("SlimGH.Resources.scaf.png");
             return stream == null ? null : new Bitmap(stream);
         }
     }
@@ -93,8 +92,7 @@ public class ScafComponent : GH_Component
         // doubles.
         double[] uv_out = new double[vCount * 2];
 
-        bool success = RunSCAF(V, vCount, F, fCount, energyType, iterations, uv_out);
-        if (!success)
+        if (!RunSCAF(V, vCount, F, fCount, energyType, iterations, uv_out))
         {
             AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "SCAF failed");
             return;

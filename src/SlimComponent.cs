@@ -28,8 +28,7 @@ public class SlimComponent : GH_Component
     {
         get
         {
-            var asm = Assembly.GetExecutingAssembly();
-            var stream = asm.GetManifestResourceStream("SlimGH.Resources.icon.png");
+            var stream = Assembly.GetExecutingAssembly().GetManifestResourceStream("SlimGH.Resources.icon.png");
             return stream == null ? null : new Bitmap(stream);
         }
     }
@@ -95,8 +94,7 @@ public class SlimComponent : GH_Component
         // 10 vertices give 20 doubles, laid out as u0, v0, u1, v1 and so on.
         double[] uv_out = new double[vCount * 2];
 
-        bool success = RunSLIM(V, vCount, F, fCount, energyType, iterations, uv_out);
-        if (!success)
+        if (!RunSLIM(V, vCount, F, fCount, energyType, iterations, uv_out))
         {
             AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "SLIM failed");
             return;
